@@ -454,7 +454,7 @@ public class BuildingRandomizer : MonoBehaviour {
     /// Ignored before Awake has stored the start position. A kill reset only arms the push-away
     /// when the start lies at positive x.
     /// </summary>
-    public void ResetPosition(bool killReset)
+    public void ResetPosition(bool killReset = false)
     {
         if (!_isInitialized)
         {

@@ -164,7 +164,7 @@ public class CopterChanger : MonoBehaviour
 
         SelectedCounterText.text = $"{copterId + 1:00}";
 
-        if (copterDetails.BonusType == CopterContainer.CopterBonusType.Nothing) {
+        if (copterDetails.BonusType == CopterContainer.CopterBonusType.None) {
             // Both branches hide the bonus panel first. It is shown again only after the right
             // icon is chosen.
             BonusCoins.transform.parent.gameObject.SetActive(false);

@@ -246,7 +246,7 @@ public class Helipad : MonoBehaviour
         }
     }
 
-    public void SetHelipad(bool enable, bool giveScore)
+    public void SetHelipad(bool enable, bool giveScore = true)
     {
         PerfectLandingEffect.SetActive(false);
         IsDisabled = !enable;

@@ -35,7 +35,7 @@ public class PlayerMenu : MonoBehaviour
         // A rank of zero or below is shown as "-".
         ComboRank.text = string.Format("{0} {1}", ComboRank.text, score > 0 ? score.ToString() : "-");
 
-        GameCenter.Instance.LoadScores("Missions");
+        GameCenter.Instance.LoadScores("Mission");
         var missions = SaveGame.Instance.MissionRank;
         MissionsRank.text = string.Empty;
         LocalizationLoader.Instance.SetText(MissionsRank, "Locale.Rank");

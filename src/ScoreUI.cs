@@ -28,7 +28,7 @@ public class ScoreUI : MonoBehaviour
             {
                 Specials.text = string.Format("x {0:00} = {1:000}", detail.Count, detail.Value);
             }
-            else if (detail.Type == ScoreType.Land)
+            else if (detail.Type == ScoreType.Landing)
             {
                 Landed.text = string.Format("x {0:00} = {1:000}", detail.Count, detail.Value);
             }

@@ -803,7 +803,7 @@ public class UIController : MonoBehaviour
     /// <summary>
     /// Only one shop can be open at a time. A second request is ignored.
     /// </summary>
-    public void ButtonShop(bool coinShop)
+    public void ButtonShop(bool coinShop = false)
     {
         if (FindObjectOfType<ShopUI>() != null)
         {

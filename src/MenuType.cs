@@ -1,0 +1,8 @@
+/// <summary>
+/// Pages of the UltimateMenu.
+/// </summary>
+public enum MenuType
+{
+    Home,
+    Copters
+}

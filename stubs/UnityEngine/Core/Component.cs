@@ -1,0 +1,50 @@
+// Stand-in for UnityEngine's Component and Behaviour: the link to the GameObject, and the enabled switch.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject _gameObject;
+
+        public GameObject gameObject { get { return _gameObject; } }
+        public Transform transform { get { return _gameObject._transform; } }
+
+        public override string name
+        {
+            get { return _gameObject.name; }
+            set { _gameObject.name = value; }
+        }
+
+        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
+        public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
+
+        public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(false); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool _enabled = true;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                MonoBehaviour mb = this as MonoBehaviour;
+                if ((object)mb != null) Engine.EnabledChanged(mb);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine's Ray: an origin and a normalized direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 _origin;
+        Vector3 _direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            _origin = origin;
+            _direction = direction.normalized;
+        }
+
+        public Vector3 origin { get { return _origin; } set { _origin = value; } }
+        public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine's TrailRenderer: a Renderer that draws nothing.
+namespace UnityEngine
+{
+    public class TrailRenderer : Renderer
+    {
+    }
+}
