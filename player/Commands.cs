@@ -1,7 +1,6 @@
 // The player's commands (one a line): what a finger, the back key, the OS and the eye do to the
 // running game. Only wait, press, drag, tap and key run frames; the others act between frames.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -13,10 +12,10 @@ using Object = UnityEngine.Object;
 public static class Commands
 {
     /// <summary>
-    /// Frames a drag takes to move from its start to its end (a press frame and a release frame
-    /// come on top).
+    /// Frames a drag takes to move from its start to its end (the press frame, the release frame
+    /// and a frame or two until physics has stepped come on top: about a quarter of a second).
     /// </summary>
-    public const int DragSteps = 10;
+    public const int DragSteps = 12;
 
     /// <summary>
     /// Runs one command line and prints what it has to say. Returns false once the player stops:
@@ -58,14 +57,6 @@ public static class Commands
                     break;
                 case "resume":
                     EngineHost.ApplicationPause(false);
-                    break;
-                case "trace":
-                    for (int i = 0; i < int.Parse(words[1]); i++)
-                    {
-                        EngineHost.Frame();
-                        var c = Object.FindObjectOfType<CopterController>();
-                        Console.Out.WriteLine(Time.frameCount + " " + c.copterHull.position + " v=" + c.copterHull.velocity + " kin=" + c.copterHull.isKinematic + " shoot=" + c.Shoot + " f=" + c.pointer.forceMultiplier + " act=" + c.copterHull_object.activeInHierarchy);
-                    }
                     break;
                 case "show":
                     Console.Out.Write(Show());
@@ -109,8 +100,8 @@ public static class Commands
     }
 
     /// <summary>
-    /// Touch down at from, move to `to` over DragSteps frames, release there. A tap is a drag
-    /// that does not move.
+    /// Touch down at from, move to `to` over DragSteps frames, release there (then frames until
+    /// one physics step has run). A tap is a drag that does not move.
     /// </summary>
     static void Drag(Vector3 from, Vector3 to)
     {
@@ -124,6 +115,11 @@ public static class Commands
         }
         EngineHost.SetMouse(to, false);
         EngineHost.Frame();
+        // The lifted finger stays off the screen until physics has stepped once, so a release
+        // that fires the copter is taken before the next touch.
+        float released = Time.fixedTime;
+        while (Time.fixedTime <= released && !EngineHost.QuitRequested)
+            EngineHost.Frame();
     }
 
     static void Answer(string answer)
@@ -138,8 +134,9 @@ public static class Commands
 
     /// <summary>
     /// What a button's onClick does: calls Type.Method on the n-th active instance of the type
-    /// (target "Type#n.Method", n from 1), then runs one frame. An exception the call throws is
-    /// logged, as Unity logs a failing click.
+    /// (target "Type#n.Method", n from 1), then runs one frame. A button that is not interactable
+    /// (an AnimatedButton or Selectable on that object) does nothing. An exception the call
+    /// throws is logged, as Unity logs a failing click.
     /// </summary>
     static void Press(string target, string[] args)
     {
@@ -174,6 +171,14 @@ public static class Commands
         if (method == null)
         {
             Console.Out.WriteLine("press: " + typeName + " has no public " + methodName + " taking " + args.Length + " argument(s)");
+            return;
+        }
+        GameObject button = ((Component)found[n - 1]).gameObject;
+        Ricimi.AnimatedButton animated = button.GetComponent<Ricimi.AnimatedButton>();
+        Selectable selectable = button.GetComponent<Selectable>();
+        if ((animated != null && !animated.interactable) || (selectable != null && !selectable.interactable))
+        {
+            Console.Out.WriteLine("press: " + typeName + " (" + button.name + ") is not interactable");
             return;
         }
         ParameterInfo[] parameters = method.GetParameters();
@@ -212,7 +217,7 @@ public static class Commands
     /// </summary>
     static Type FindType(string name)
     {
-        var assemblies = new[] { typeof(UIController).Assembly, typeof(Ricimi.Popup).Assembly, typeof(Component).Assembly };
+        var assemblies = new[] { typeof(UIController).Assembly, typeof(Commands).Assembly, typeof(Ricimi.Popup).Assembly, typeof(Component).Assembly };
         foreach (Assembly assembly in assemblies)
             foreach (Type type in assembly.GetTypes())
                 if ((type.Name == name || type.FullName == name) && typeof(Component).IsAssignableFrom(type))

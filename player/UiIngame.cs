@@ -43,6 +43,12 @@ public static partial class GameUi
         menuButton.AddComponent<MenuButtonIngame>();
         notifications.IngameMenuButtonNotification = Go("MenuButtonNotification", menuButton.transform, false);
 
+        // The share button (UIController.ShowSharePopUp) sits on the run's HUD: the share pop-up
+        // pauses the run and its Close unpauses it.
+        var share = Button("ShareButton", ingame, MenuPrefix + "Share");
+        share.transform.localPosition = new Vector3(300f, 760f, 0f);
+        share.AddComponent<ShareButtonPositionX>();
+
         ui.Bonuses = BuildBonuses(ingame);
 
         layout.ComboModeObject = Go("ComboMode", ingame);
@@ -149,7 +155,6 @@ public static partial class GameUi
         Txt(MenuPrefix + "NewRecord", failed.NewRecordObject.transform, "NEW RECORD!");
         failed.HsRankText = Txt("FailedRank", combo, string.Empty);
         Button("LeaderboardButton", combo, null);
-        Button("FailedShareButton", combo, MenuPrefix + "Share");
         var stars = Go("Stars", combo);
         failed.ThreeStars = Objects("FailedStar", stars.transform, 3);
         failed.StarLimitTexts = Texts("FailedStarLimit", stars.transform, 3);
@@ -240,8 +245,9 @@ public static partial class GameUi
     }
 
     /// <summary>
-    /// Drag guide of the first mission: from the copter, pulled back down and to the left (screen
-    /// pixels, origin bottom left).
+    /// Drag guide of the first mission: a pull 270 px down and 180 px to the left (screen pixels,
+    /// origin bottom left). Its approval fires the scripted shot of that same pull (force 1.62,
+    /// against the pull), which lands on the next pad (World: the copter's launch strength).
     /// </summary>
     public static readonly Vector2 TutorialDragFrom = new Vector2(540f, 760f);
     public static readonly Vector2 TutorialDragTo = new Vector2(360f, 490f);
@@ -268,6 +274,12 @@ public static partial class GameUi
             tutorial.ApproveColor = Color.green;
             tutorial.WrongColor = Color.white;
             tutorial.ItemLayer = ItemMask();
+            if (spec.Drag)
+            {
+                Vector2 pull = spec.From - spec.To;
+                tutorial.ForcePointerDirection = new Vector3(pull.x, pull.y, 0f).normalized;
+                tutorial.ForcePointerForce = pull.magnitude / 200f;
+            }
             tutorial._description = description;
             tutorial.FromTarget = Target("Target1", guide.transform, spec.From);
             tutorial.ToTarget = Target("Target2", guide.transform, spec.To);

@@ -64,10 +64,6 @@ public static partial class GameUi
         missions.TimerText = Txt("MissionTriesTimer", missions.TimerBox.transform, string.Empty);
         missions.MissionsCompletedText = Txt("MissionsCompleted", missionsObject.transform, string.Empty, false);
 
-        var share = Button("ShareMenuButton", go.transform, MenuPrefix + "Share");
-        share.transform.localPosition = new Vector3(440f, 650f, 0f);
-        share.AddComponent<ShareButtonPositionX>();
-
         var shop = Button("ShopButton", go.transform, MenuPrefix + "Shop");
         shop.transform.localPosition = new Vector3(-300f, -200f, 0f);
 

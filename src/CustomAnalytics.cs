@@ -34,10 +34,10 @@ public class CustomAnalytics : MonoBehaviour
     }
 
     /// <summary>
-    /// Fire and forget; the event is sent with no data when data is null.
+    /// Fire and forget; data may be null.
     /// </summary>
     public void CustomEvent(string eventName, Dictionary<string, object> data = null)
     {
-        Analytics.CustomEvent(eventName, data ?? new Dictionary<string, object>());
+        Analytics.CustomEvent(eventName, data);
     }
 }

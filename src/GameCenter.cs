@@ -18,9 +18,30 @@ public class GameCenter : MonoBehaviour
 
     public static GameCenter Instance { get; private set; }
 
+    private bool _hasLevelScore;
+    private long _levelScore;
+    private int _levelRank;
+
     private void Awake()
     {
         Instance = this;
+    }
+
+    /// <summary>
+    /// A level's loaded score and rank wait here until the failed screen shows them, since the
+    /// scores usually arrive while the revive offer is still open.
+    /// </summary>
+    private void Update()
+    {
+        if (!_hasLevelScore)
+            return;
+
+        var failed = FindObjectOfType<LevelFailedUI>();
+        if (failed != null)
+        {
+            failed.SetScore(_levelScore, _levelRank);
+            _hasLevelScore = false;
+        }
     }
 
     /// <summary>
@@ -64,7 +85,7 @@ public class GameCenter : MonoBehaviour
     /// <summary>
     /// Finds the local player's entry on the board. Its rank goes to SaveGame for "Total" and
     /// "Mission"; for a level board the score and rank go to the level's saved details and to the
-    /// failed screen if it is showing.
+    /// failed screen when it next shows.
     /// </summary>
     public void LoadScores(string leaderboardId)
     {
@@ -86,11 +107,9 @@ public class GameCenter : MonoBehaviour
                 else
                 {
                     ThemeController.Instance.SaveScoresWithId(leaderboardId, (int)scores[i].value, scores[i].rank);
-                    var failed = FindObjectOfType<LevelFailedUI>();
-                    if (failed != null)
-                    {
-                        failed.SetScore(scores[i].value, scores[i].rank);
-                    }
+                    _levelScore = scores[i].value;
+                    _levelRank = scores[i].rank;
+                    _hasLevelScore = true;
                 }
                 break;
             }

@@ -769,6 +769,8 @@ namespace UnityEngine
             Resources.Reset();
             Application.Reset();
             PlayerPrefs.Reset();
+            Physics.Reset();
+            Social.Reset();
         }
     }
 }
