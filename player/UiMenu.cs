@@ -299,10 +299,12 @@ public static partial class GameUi
         Txt(MenuPrefix + "Music", go.transform, "MUSIC");
         settings.MusicVolText = Txt("MusicVolume", go.transform, string.Empty);
         settings.MusicScroller = Go("MusicSlider", go.transform).AddComponent<Scrollbar>();
+        settings.MusicScroller.onValueChanged.AddListener(v => settings.SetMusicValue());
 
         Txt(MenuPrefix + "Effects", go.transform, "EFFECTS");
         settings.EffectsVolText = Txt("EffectsVolume", go.transform, string.Empty);
         settings.EffectsScroller = Go("EffectsSlider", go.transform).AddComponent<Scrollbar>();
+        settings.EffectsScroller.onValueChanged.AddListener(v => settings.SetEffectsValue());
 
         var language = Button("LanguageButton", go.transform, MenuPrefix + "Language");
         settings.LanguageText = Txt("LanguageName", language.transform, string.Empty);

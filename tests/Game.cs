@@ -1,0 +1,91 @@
+// The tests' one helper: starts the player's scenes (GameScene.Start) on a PlayerPrefs folder of
+// their own and drives them with the player's commands (Commands.Execute), as a user does.
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using SA.Common.Pattern;
+
+public static class Game
+{
+    // Drags that launch the copter (screen pixels): onto the next pad to the right, onto the next
+    // pad to the left (missions, where the two pads take turns), the first mission's guided drag,
+    // and a short steep hop that falls between the buildings (a crash: one life).
+    public const string HopRight = "drag 540 960 360 690";
+    public const string HopLeft = "drag 540 960 720 690";
+    public const string GuidedHop = "drag 540 760 360 490";
+    public const string Crash = "drag 540 960 460 670";
+
+    /// <summary>
+    /// What the game and its services printed since Start (Debug.Log, the ads, the billing...).
+    /// </summary>
+    public static StringWriter Log { get; private set; }
+
+    static string _folder;
+
+    /// <summary>
+    /// A fresh install: a new empty save folder, then the splash and the game. keepCloud keeps the
+    /// cloud saves of the tests before (a second device of the same player).
+    /// </summary>
+    public static void Start(bool keepCloud = false)
+    {
+        Log = new StringWriter();
+        Console.SetOut(Log);
+        if (_folder != null && Directory.Exists(_folder))
+            Directory.Delete(_folder, true);
+        _folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", _folder);
+        ClearServices(keepCloud);
+        // The same pickups, coins and buildings in every run of a test.
+        UnityEngine.Random.InitState(1);
+        GameScene.Start();
+    }
+
+    /// <summary>
+    /// Quits the game and starts it again on the same save folder.
+    /// </summary>
+    public static void Restart()
+    {
+        Run("quit");
+        ClearServices(true);
+        UnityEngine.Random.InitState(2);
+        GameScene.Start();
+    }
+
+    public static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+            Commands.Execute(line);
+    }
+
+    /// <summary>
+    /// Stores a save in the cloud as the game names it ("Saved-Game"), with its played time in ms.
+    /// </summary>
+    public static void PutCloudSave(long playedMillis, string json)
+    {
+        ClearServices(false);
+        Singleton<GooglePlaySavedGamesManager>.Instance.CreateNewSnapshot("Saved-Game", "test", null, json, playedMillis);
+    }
+
+    public static string Show()
+    {
+        return Commands.Show();
+    }
+
+    /// <summary>
+    /// The ads and cloud services live as long as the process, as on a device, and the game never
+    /// unsubscribes from them (its scene is loaded once per run). Each test is a new run: the
+    /// listeners of the runs before are dropped, and the stored cloud saves unless kept.
+    /// </summary>
+    static void ClearServices(bool keepCloud)
+    {
+        foreach (Type type in new[] { typeof(IronSourceEvents), typeof(GooglePlaySavedGamesManager) })
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    field.SetValue(null, null);
+                else if (!keepCloud && field.GetValue(null) is IDictionary stored)
+                    stored.Clear();
+            }
+    }
+}
