@@ -62,7 +62,7 @@ public static partial class World
             Mission("M2", MissionController.MissionType.NoAdjustment, 2, 60),
             Mission("M3", MissionController.MissionType.Perfect, 1, 80),
             Mission("M4", MissionController.MissionType.Powershot, 1, 80),
-            Mission("M5", MissionController.MissionType.Landing, 3, 100)
+            Mission("M5", MissionController.MissionType.Collect, 5, 100)
         };
     }
 

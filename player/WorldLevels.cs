@@ -19,6 +19,7 @@ public static partial class World
 
         var city = Theme(Level(levels, "LevelCity", building), ThemeController.ThemeType.City, "Theme.City", "Downtown", "level_1");
         city.SideScrolling = true;
+        Go("Background", city.ThemeRoot.transform).AddComponent<SideScrollerBackground>();
         city.Difficulty = 1;
 
         var desert = Theme(Level(levels, "LevelDesert", building), ThemeController.ThemeType.Desert, "Theme.Desert", "Dunes", "level_2");
