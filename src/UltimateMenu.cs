@@ -26,8 +26,13 @@ public class UltimateMenu : MonoBehaviour
         return gameObject.activeSelf && _current == MenuType.Home;
     }
 
+    /// <summary>
+    /// Closing the menu resumes the run: UIController.Resume only closes it, so the pause is
+    /// cleared here.
+    /// </summary>
     public void Close()
     {
         gameObject.SetActive(false);
+        UIController.Instance.UnPause();
     }
 }

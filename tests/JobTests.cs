@@ -285,7 +285,9 @@ public class JobTests
         Game.Run("key Escape");
         Assert.True(UIController.Instance.Paused);
         Assert.Contains("menu: Copters", Game.Show());
-        Game.Run("key Escape");
+        Game.Run("press RootMenuController.Resume");
+        Assert.False(UIController.Instance.Paused);
+        Game.Run("key Escape", "key Escape");
         Assert.Contains("menu: Home", Game.Show());
         Game.Run("key Escape", "answer no", "wait 1");
         Assert.False(EngineHost.QuitRequested);
