@@ -160,6 +160,9 @@ public static partial class World
         go.AddComponent<GPSSaveGame>();
         go.AddComponent<UnityAdsIntegration>();
 
+        // A box left in the level; the copter's first reset collects it.
+        Go("MissionBox", world).AddComponent<MissionBox>();
+
         // Collect missions: a 3 x 6 grid above the gap between the two pads.
         var grid = Go("CoinGrid", world, new Vector3(-1.25f, 9f, 0f)).AddComponent<CoinGrid>();
         grid.CoinOnCorner = GridCoin(grid.transform);
