@@ -288,7 +288,7 @@ public static class Commands
     static string MainComponent(GameObject go)
     {
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-            if (mb.GetType().Assembly == typeof(UIController).Assembly)
+            if (mb.GetType().Assembly == typeof(UIController).Assembly && !(mb is MenuLocalization))
                 return mb.GetType().Name;
         return "Popup";
     }

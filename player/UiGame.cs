@@ -48,7 +48,8 @@ public static partial class GameUi
 
         ui.UltimateMenuObject = BuildMenu(ui, notifications, root.transform);
 
-        var prefabs = Go("PopUpPrefabs", root.transform, false);
+        // A scene root at the origin, like a prefab asset: a pop-up copy then lands on the canvas.
+        var prefabs = Go("PopUpPrefabs", null, false);
         BuildPopUps(ui, prefabs.transform);
 
         return root;

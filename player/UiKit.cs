@@ -136,12 +136,16 @@ public static partial class GameUi
     }
 
     /// <summary>
-    /// A pop-up prefab: an inactive root carrying a Ricimi Popup and a title text.
+    /// A pop-up prefab: an inactive root carrying a Ricimi Popup, its own MenuLocalization (a
+    /// pop-up's labels are localized when it starts) and a title text.
     /// </summary>
     static GameObject PopUp(string name, Transform container, string title)
     {
         var go = Go(name, container, false);
         go.AddComponent<Popup>();
+        var localization = go.AddComponent<MenuLocalization>();
+        localization.StartsWithString = MenuPrefix;
+        localization.IsPopUp = true;
         Txt(LabelName(name + "Title", title), go.transform, title);
         return go;
     }
