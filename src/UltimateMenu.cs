@@ -27,12 +27,14 @@ public class UltimateMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Closing the menu resumes the run: UIController.Resume only closes it, so the pause is
-    /// cleared here.
+    /// Closing the menu resumes a run that the menu paused (ButtonMenu and ButtonHome hide the
+    /// in-game layout): UIController.Resume only closes it, so that pause is cleared here. A run
+    /// paused by its own panel (a mission's description) stays paused until that panel's button.
     /// </summary>
     public void Close()
     {
         gameObject.SetActive(false);
-        UIController.Instance.UnPause();
+        if (!UIController.Instance.IngameLayout.activeSelf)
+            UIController.Instance.UnPause();
     }
 }

@@ -28,7 +28,11 @@ public class JobTests
     public void J02_FirstMissionIsCompletedAndSaved()
     {
         Game.Start();
-        Game.Run(FirstMission);
+        Game.Run(FirstMission[0], FirstMission[1], "wait 1");
+        Assert.True(UIController.Instance.Paused);
+        Assert.Contains("panel: LevelDescriptionUI", Game.Show());
+        Game.Run(FirstMission[2], FirstMission[3]);
+        Assert.False(UIController.Instance.Paused);
         Game.Run(Game.GuidedHop, "wait 4", Game.HopLeft, "wait 5");
         Assert.Equal(1, SaveGame.Instance.MissionProgress);
         Assert.Equal(1, SaveGame.Instance.MissionComplete);
