@@ -2,8 +2,9 @@ using System;
 using System.Reflection;
 using Xunit;
 
-// J21 and GPSSaveGame's conflict rule: the cloud saves of the Google Play stand-in outlive a run,
-// so a second Game.Start(keepCloud: true) is the same player on a new device.
+// J21 and GPSSaveGame's conflict rule: the cloud saves of the Google Play stand-in are kept in a
+// cloud folder of their own, so a second Game.Start(keepCloud: true), on a new save folder with the
+// same cloud folder, is the same player on a new device.
 public class CloudTests
 {
     [Fact]
@@ -11,12 +12,15 @@ public class CloudTests
     {
         Game.Start();
         Game.Run("press MainMenu.ButtonArcade", "press ThemeUI.ButtonPlay", "wait 3", Game.HopRight, "wait 4", "press UIController.ButtonMenu");
+        SaveGame.Instance.CoinCount += 100;
+        Game.Run("press CopterItem#2.ChangeCopter true", "press BuyButton.ButtonCoins", "wait 1");
         int coins = SaveGame.Instance.CoinCount;
-        Game.Run("press MenuTabs.Settings", "press SettingsUI.OpenSavedGames", "wait 1");
+        Game.Run("press MenuTabs.Settings", "press SettingsUI.OpenSavedGames", "wait 1", "quit");
 
         Game.Start(keepCloud: true);
-        Assert.Equal(1, SaveGame.Instance.TotalScore);
+        Assert.Equal(1, SaveGame.Instance.BestScore);
         Assert.Equal(coins, SaveGame.Instance.CoinCount);
+        Assert.False(CopterContainer.Instance.Copters[1].IsLocked);
     }
 
     // GPSSaveGame.ActionConflict: of two conflicting cloud saves the one played longer is kept;

@@ -1,7 +1,6 @@
 // The tests' one helper: starts the player's scenes (GameScene.Start) on a PlayerPrefs folder of
 // their own and drives them with the player's commands (Commands.Execute), as a user does.
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using SA.Common.Pattern;
@@ -22,10 +21,11 @@ public static class Game
     public static StringWriter Log { get; private set; }
 
     static string _folder;
+    static string _cloud;
 
     /// <summary>
     /// A fresh install: a new empty save folder, then the splash and the game. keepCloud keeps the
-    /// cloud saves of the tests before (a second device of the same player).
+    /// cloud folder of the tests before (a second device of the same player), else it is new.
     /// </summary>
     public static void Start(bool keepCloud = false)
     {
@@ -35,7 +35,9 @@ public static class Game
             Directory.Delete(_folder, true);
         _folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", _folder);
-        ClearServices(keepCloud);
+        if (!keepCloud)
+            NewCloud();
+        ClearServices();
         // The same pickups, coins and buildings in every run of a test.
         UnityEngine.Random.InitState(1);
         GameScene.Start();
@@ -47,7 +49,7 @@ public static class Game
     public static void Restart()
     {
         Run("quit");
-        ClearServices(true);
+        ClearServices();
         UnityEngine.Random.InitState(2);
         GameScene.Start();
     }
@@ -59,11 +61,12 @@ public static class Game
     }
 
     /// <summary>
-    /// Stores a save in the cloud as the game names it ("Saved-Game"), with its played time in ms.
+    /// Stores a save in a new cloud as the game names it ("Saved-Game"), with its played time in ms.
     /// </summary>
     public static void PutCloudSave(long playedMillis, string json)
     {
-        ClearServices(false);
+        NewCloud();
+        ClearServices();
         Singleton<GooglePlaySavedGamesManager>.Instance.CreateNewSnapshot("Saved-Game", "test", null, json, playedMillis);
     }
 
@@ -75,17 +78,24 @@ public static class Game
     /// <summary>
     /// The ads and cloud services live as long as the process, as on a device, and the game never
     /// unsubscribes from them (its scene is loaded once per run). Each test is a new run: the
-    /// listeners of the runs before are dropped, and the stored cloud saves unless kept.
+    /// listeners of the runs before are dropped.
     /// </summary>
-    static void ClearServices(bool keepCloud)
+    static void ClearServices()
     {
         foreach (Type type in new[] { typeof(IronSourceEvents), typeof(GooglePlaySavedGamesManager) })
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
                 if (typeof(Delegate).IsAssignableFrom(field.FieldType))
                     field.SetValue(null, null);
-                else if (!keepCloud && field.GetValue(null) is IDictionary stored)
-                    stored.Clear();
-            }
+    }
+
+    /// <summary>
+    /// A new empty cloud folder (GAME_CLOUD_PATH): another player's cloud account.
+    /// </summary>
+    static void NewCloud()
+    {
+        if (_cloud != null && Directory.Exists(_cloud))
+            Directory.Delete(_cloud, true);
+        _cloud = Path.Combine(Path.GetTempPath(), "game-tests", "cloud-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_CLOUD_PATH", _cloud);
     }
 }

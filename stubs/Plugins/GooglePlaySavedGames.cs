@@ -1,18 +1,22 @@
 // Stand-in for the Android native plugin's Google Play saved games (GooglePlaySavedGamesManager and
-// its result types), the cloud-save service. Snapshots are kept in memory for the run (name -> data
-// and played time). Every call answers at once through the manager's static events:
+// its result types), the cloud-save service. Snapshots are kept as files (name, description, played
+// time and data) in a folder that stands for the player's cloud account: $GAME_CLOUD_PATH, default
+// ~/game-cloud beside the default save folder, so two save folders (two devices) share one cloud.
+// Every call answers at once through the manager's static events:
 // CreateNewSnapshot stores and reports success; LoadAvailableSavedGames lists what is stored
 // (success, possibly empty); LoadSpanshotByName returns the stored snapshot (or a failure when
 // none has that name); ShowSavedGamesUI stands for the player tapping "new save" and raises
 // ActionNewGameSaveRequest. No conflict is ever raised.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using SA.Common.Pattern;
 using UnityEngine;
 
 public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager>
 {
-    static readonly Dictionary<string, GP_Snapshot> _snapshots = new Dictionary<string, GP_Snapshot>();
+    static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { IncludeFields = true };
 
     public static event Action ActionNewGameSaveRequest;
     public static event Action<GP_SpanshotLoadResult> ActionGameSaveLoaded;
@@ -39,6 +43,7 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
         var snapshot = new GP_Snapshot();
         snapshot.meta = new GP_SnapshotMeta();
         snapshot.meta.Title = name;
+        snapshot.meta.Description = description;
         snapshot.meta.TotalPlayedTime = PlayedTime;
         snapshot.stringData = spanshotData;
         Store(snapshot);
@@ -51,8 +56,8 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
     public void LoadAvailableSavedGames()
     {
         _availableGameSaves = new List<GP_SnapshotMeta>();
-        foreach (GP_Snapshot snapshot in _snapshots.Values)
-            _availableGameSaves.Add(snapshot.meta);
+        foreach (string file in Directory.GetFiles(CloudFolder(), "*.json"))
+            _availableGameSaves.Add(Read(file).meta);
 
         if (ActionAvailableGameSavesLoaded != null)
             ActionAvailableGameSavesLoaded(new GooglePlayResult(true, _availableGameSaves.Count + " saved games"));
@@ -60,10 +65,11 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 
     public void LoadSpanshotByName(string name)
     {
-        GP_Snapshot snapshot;
         GP_SpanshotLoadResult result;
-        if (_snapshots.TryGetValue(name, out snapshot))
+        string file = Path.Combine(CloudFolder(), name + ".json");
+        if (File.Exists(file))
         {
+            GP_Snapshot snapshot = Read(file);
             Debug.Log("Saved games: snapshot '" + name + "' loaded");
             result = new GP_SpanshotLoadResult(true, "Snapshot loaded", snapshot);
         }
@@ -78,7 +84,21 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 
     internal static void Store(GP_Snapshot snapshot)
     {
-        _snapshots[snapshot.meta.Title] = snapshot;
+        File.WriteAllText(Path.Combine(CloudFolder(), snapshot.meta.Title + ".json"), JsonSerializer.Serialize(snapshot, FileFormat));
+    }
+
+    static GP_Snapshot Read(string file)
+    {
+        return JsonSerializer.Deserialize<GP_Snapshot>(File.ReadAllText(file), FileFormat);
+    }
+
+    static string CloudFolder()
+    {
+        string path = Environment.GetEnvironmentVariable("GAME_CLOUD_PATH");
+        if (string.IsNullOrEmpty(path))
+            path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "game-cloud");
+        Directory.CreateDirectory(path);
+        return path;
     }
 }
 
@@ -113,6 +133,7 @@ public class GP_Snapshot
 public class GP_SnapshotMeta
 {
     public string Title;
+    public string Description;
     public long TotalPlayedTime;
 }
 
