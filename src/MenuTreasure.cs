@@ -48,6 +48,14 @@ public class MenuTreasure : MonoBehaviour
 
     public void CreateAndroidNotifications()
     {
+        if (GameDataController.Exists("ReminderOpened") && !IsPresentAvailable())
+        {
+            AndroidNotificationManager.ScheduleLocalNotification(LocalizationLoader.Instance.GetText("Locale.TreasureReady"), (int)_timer);
+        }
+        if (SaveGame.Instance.MissionTriesNotification == 1 && SaveGame.Instance.MissionTriesLeft < MissionGenerator.TriesReset)
+        {
+            AndroidNotificationManager.ScheduleLocalNotification(LocalizationLoader.Instance.GetText("Locale.TriesReady"), (int)MissionGenerator.Instance.GetTimer());
+        }
     }
 
     private void OnDisable()

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// One test per job of jobs.md, J1 to J19 (J20 and J21: LocalSaveTests, CloudTests). Each starts the
-// player's scenes on a save folder of its own and drives them as the player does.
+// One test per job of jobs.md, J1 to J19 and J22 (J20 and J21: LocalSaveTests, CloudTests). Each
+// starts the player's scenes on a save folder of its own and drives them as the player does.
 public class JobTests
 {
     static readonly string[] Endless = { "press MainMenu.ButtonArcade", "press ThemeUI.ButtonPlay", "wait 3" };
@@ -294,5 +294,22 @@ public class JobTests
         Game.Run("key Escape");
         Assert.Contains("dialog: open", Game.Show());
         Assert.False(Commands.Execute("answer yes"));
+    }
+
+    [Fact]
+    public void J22_RemindersAreScheduledBeforeTheQuitDialog()
+    {
+        // Nothing in the game lowers the tries (jobs.md), so they are set below full here.
+        Game.Start();
+        SaveGame.Instance.MissionTriesLeft = MissionGenerator.TriesReset - 1;
+        Game.Run("key Escape");
+        Assert.DoesNotContain("Notification:", Game.Log.ToString());
+
+        Game.Start();
+        SaveGame.Instance.MissionTriesLeft = MissionGenerator.TriesReset - 1;
+        Game.Run("press UIController.ShowMissionTriesPopUp", "press MissionTriesPopUpController.NotifyTriesButton", "key Escape",
+            "press MenuTreasure.ButtonOpenPrizeBox", "press MenuTreasurePopUpController.ButtonRemindMeOk", "key Escape");
+        Assert.Matches(@"Notification: Your treasure box is ready! in 35\d\d s\s+Notification: A new mission attempt is ready! in "
+            + (int)MissionGenerator.Instance.GetTimer() + @" s\s+Dialog: Exit:", Game.Log.ToString());
     }
 }

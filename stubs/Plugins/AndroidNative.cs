@@ -2,7 +2,8 @@
 // AN_PackageCheckResult) answers at once "not installed"; the share sheet (AndroidSocialGate) prints
 // a line; the yes/no dialog (AndroidDialog) prints itself and stays open until the host answers it:
 // AndroidDialog.Current is the open dialog (or null) and Answer(result) closes it and raises
-// ActionComplete (the player's `answer yes|no` command).
+// ActionComplete (the player's `answer yes|no` command); local notifications
+// (AndroidNotificationManager) print `Notification: <text> in <seconds> s` and keep nothing else.
 using System;
 using SA.Common.Pattern;
 using UnityEngine;
@@ -35,6 +36,14 @@ public class AndroidSocialGate
     public static void StartShareIntent(string caption, string message, Texture2D texture, string packageNamePattern = "")
     {
         Debug.Log("Share sheet (" + (packageNamePattern.Length > 0 ? packageNamePattern : "any app") + "): " + caption + ": " + message);
+    }
+}
+
+public class AndroidNotificationManager
+{
+    public static void ScheduleLocalNotification(string text, int seconds)
+    {
+        Debug.Log("Notification: " + text + " in " + seconds + " s");
     }
 }
 
