@@ -9,6 +9,7 @@ public static partial class World
     // 180 px sideways (force 1.62) lands on the pad 10 units on.
     static readonly int HelipadLayer = LayerMask.NameToLayer("Helipad");
     static readonly int CopterLayer = LayerMask.NameToLayer("Copter");
+    static readonly int PickupLayer = LayerMask.NameToLayer("Pickup");
     public const float EnginePowerMultiplier = 144f;
 
     /// <summary>
@@ -152,6 +153,11 @@ public static partial class World
     /// </summary>
     public static void BuildManagers(Transform world)
     {
+        // The project's physics settings: the Pickup layer (falling pickups, grid coins, present and
+        // mission boxes) meets the Copter layer only, not the roofs nor itself.
+        for (int layer = 0; layer < 32; layer++)
+            Physics.IgnoreLayerCollision(PickupLayer, layer, layer != CopterLayer);
+
         var go = Go("Managers", world);
         go.AddComponent<CopterContainer>().Copters.AddRange(Copters(world));
         go.AddComponent<MissionGenerator>();
@@ -161,10 +167,11 @@ public static partial class World
         go.AddComponent<UnityAdsIntegration>();
 
         // A box left in the level; the copter's first reset collects it.
-        Go("MissionBox", world).AddComponent<MissionBox>();
+        Go("MissionBox", world).AddComponent<MissionBox>().gameObject.layer = PickupLayer;
 
-        // Collect missions: a 3 x 6 grid above the gap between the two pads.
-        var grid = Go("CoinGrid", world, new Vector3(-1.25f, 9f, 0f)).AddComponent<CoinGrid>();
+        // Collect missions: a 3 x 6 grid (rows 13.4 to 9) over the gap between the two pads, above
+        // the copter's re-seat 7.5 over a pad, so only flights reach it.
+        var grid = Go("CoinGrid", world, new Vector3(-1.25f, 13.4f, 0f)).AddComponent<CoinGrid>();
         grid.CoinOnCorner = GridCoin(grid.transform);
 
         var spawner = Go("CoinSpawner", world).AddComponent<CoinSpawner>();
@@ -186,6 +193,7 @@ public static partial class World
     static GameObject GridCoin(Transform grid)
     {
         var go = Go("GridCoin", grid);
+        go.layer = PickupLayer;
         var coin = go.AddComponent<GridCoin>();
         go.AddComponent<Animator>();
         go.AddComponent<SphereCollider>().isTrigger = true;
@@ -200,6 +208,7 @@ public static partial class World
     static GameObject Pickup(string name, Transform parent, Collectable.Type type, bool active)
     {
         var go = Go(name, parent, active);
+        go.layer = PickupLayer;
         var pickup = go.AddComponent<Collectable>();
         pickup.collectableType = type;
         pickup.Visu = Go("Model", go.transform).AddComponent<MeshRenderer>();

@@ -122,6 +122,7 @@ public static partial class World
         randomizer.Helipad = pad;
 
         var present = Go("PresentBox", pivot.transform, new Vector3(0f, 1.2f, 0f), false);
+        present.layer = PickupLayer;
         randomizer.PresentBox = present.AddComponent<PresentBox>();
         Box(present, Vector3.zero, Vector3.one, true);
         present.AddComponent<Animator>();

@@ -47,10 +47,27 @@ public class JobTests
         mission.Type = MissionController.MissionType.Collect;
         mission.CompletionValue = 18;
         Game.Run(FirstMission);
+        // The copter's drop onto the first pad and the low guided hop take no coin; a high hop back
+        // over the gap does.
         Game.Run(Game.GuidedHop, "wait 4");
+        Assert.Equal(0, SaveGame.Instance.MissionCollectables);
+        Game.Run("drag 540 960 620 570", "wait 4");
         Assert.True(SaveGame.Instance.MissionCollectables > 0);
         Assert.True(SaveGame.Instance.CoinCount > 3);
         Assert.Contains("MissionBox/MissionProgress: " + SaveGame.Instance.MissionCollectables + "/18", Game.Show());
+
+        // A roof does not collect a pickup: a coin that falls onto the next roof lies there unpaid,
+        // then is lost.
+        Game.Start();
+        Game.Run(Endless);
+        var coin = UnityEngine.Object.FindObjectOfType<CoinSpawner>().coins[5];
+        coin.SetActive(true);
+        coin.transform.position = new Vector3(10f, 8f, 0f);
+        Game.Run("wait 2");
+        Assert.Equal("CoinHitsPlatform", coin.GetComponent<Animator>().CurrentState);
+        Game.Run("wait 5");
+        Assert.True(coin.GetComponent<Collectable>().Used);
+        Assert.Equal(0, SaveGame.Instance.CoinCount);
     }
 
     [Fact]

@@ -17,7 +17,8 @@ namespace UnityEngine
             { 9, "Item" },
             { 10, "Copter" },
             { 11, "Ground" },
-            { 12, "Ground2" }
+            { 12, "Ground2" },
+            { 13, "Pickup" }
         };
 
         int _mask;

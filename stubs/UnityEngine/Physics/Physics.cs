@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Physics: raycasts against axis-aligned collider boxes, and the fixed
 // step that moves the rigidbodies (gravity, velocity, stop on solid boxes) and sends
-// OnCollisionEnter / OnTriggerEnter once per contact start.
+// OnCollisionEnter / OnTriggerEnter once per contact start. Boxes meet only if their layers do in
+// the layer collision matrix (IgnoreLayerCollision); raycasts go by their layer mask alone.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,6 +18,8 @@ namespace UnityEngine
         // Contacts (body collider, other collider) and trigger overlaps of the last step.
         static readonly Dictionary<long, Rigidbody> _contacts = new Dictionary<long, Rigidbody>();
         static HashSet<long> _triggers = new HashSet<long>();
+        // The layer collision matrix: bit b of _ignored[a] is set if layers a and b do not meet.
+        static readonly int[] _ignored = new int[32];
 
         public static Vector3 gravity { get { return _gravity; } set { _gravity = value; } }
 
@@ -26,6 +29,26 @@ namespace UnityEngine
             _gravity = new Vector3(0f, -9.81f, 0f);
             _contacts.Clear();
             _triggers.Clear();
+            System.Array.Clear(_ignored, 0, _ignored.Length);
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore)
+            {
+                _ignored[layer1] |= 1 << layer2;
+                _ignored[layer2] |= 1 << layer1;
+            }
+            else
+            {
+                _ignored[layer1] &= ~(1 << layer2);
+                _ignored[layer2] &= ~(1 << layer1);
+            }
+        }
+
+        static bool Meet(Collider a, Collider b)
+        {
+            return (_ignored[a.gameObject.layer] & (1 << b.gameObject.layer)) == 0;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
@@ -186,7 +209,7 @@ namespace UnityEngine
                 {
                     Vector3 cb, hb;
                     b.GetBox(out cb, out hb);
-                    if (!Overlap(ca, ha, cb, hb, axis)) continue;
+                    if (!Meet(a, b) || !Overlap(ca, ha, cb, hb, axis)) continue;
                     // Distance from a's leading face to b's near face along the move.
                     float gap = sign > 0f ? (cb[axis] - hb[axis]) - (ca[axis] + ha[axis]) : (ca[axis] - ha[axis]) - (cb[axis] + hb[axis]);
                     if (gap < -Skin * 10f || gap >= allowed + Skin) continue;
@@ -214,8 +237,8 @@ namespace UnityEngine
             return allowed * sign;
         }
 
-        // Pairs of overlapping boxes, one a trigger and one on a rigidbody, that did not overlap
-        // at the last step.
+        // Pairs of overlapping boxes whose layers meet, one a trigger and one on a rigidbody, that
+        // did not overlap at the last step.
         static List<Collider[]> FindTriggers(List<Collider> colliders, Dictionary<Collider, Rigidbody> owner)
         {
             HashSet<long> now = new HashSet<long>();
@@ -227,7 +250,7 @@ namespace UnityEngine
                 a.GetBox(out ca, out ha);
                 foreach (Collider b in colliders)
                 {
-                    if (!(a.isTrigger || b.isTrigger) || owner[b] == owner[a]) continue;
+                    if (!(a.isTrigger || b.isTrigger) || owner[b] == owner[a] || !Meet(a, b)) continue;
                     Vector3 cb, hb;
                     b.GetBox(out cb, out hb);
                     if (!Overlap(ca, ha, cb, hb, -1)) continue;
