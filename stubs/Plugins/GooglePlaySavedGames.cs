@@ -66,7 +66,7 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
     public void LoadSpanshotByName(string name)
     {
         GP_SpanshotLoadResult result;
-        string file = Path.Combine(CloudFolder(), name + ".json");
+        string file = SnapshotFile(name);
         if (File.Exists(file))
         {
             GP_Snapshot snapshot = Read(file);
@@ -84,7 +84,12 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 
     internal static void Store(GP_Snapshot snapshot)
     {
-        File.WriteAllText(Path.Combine(CloudFolder(), snapshot.meta.Title + ".json"), JsonSerializer.Serialize(snapshot, FileFormat));
+        File.WriteAllText(SnapshotFile(snapshot.meta.Title), JsonSerializer.Serialize(snapshot, FileFormat));
+    }
+
+    static string SnapshotFile(string name)
+    {
+        return Path.Combine(CloudFolder(), name + ".json");
     }
 
     static GP_Snapshot Read(string file)
