@@ -31,10 +31,7 @@ public static class Game
     {
         Log = new StringWriter();
         Console.SetOut(Log);
-        if (_folder != null && Directory.Exists(_folder))
-            Directory.Delete(_folder, true);
-        _folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", _folder);
+        _folder = NewFolder(_folder, "GAME_DATA_PATH", "");
         if (!keepCloud)
             NewCloud();
         ClearServices();
@@ -93,9 +90,18 @@ public static class Game
     /// </summary>
     static void NewCloud()
     {
-        if (_cloud != null && Directory.Exists(_cloud))
-            Directory.Delete(_cloud, true);
-        _cloud = Path.Combine(Path.GetTempPath(), "game-tests", "cloud-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_CLOUD_PATH", _cloud);
+        _cloud = NewFolder(_cloud, "GAME_CLOUD_PATH", "cloud-");
+    }
+
+    /// <summary>
+    /// Deletes the old folder and points the variable at a new one under the temp folder.
+    /// </summary>
+    static string NewFolder(string old, string variable, string prefix)
+    {
+        if (old != null && Directory.Exists(old))
+            Directory.Delete(old, true);
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", prefix + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable(variable, folder);
+        return folder;
     }
 }
