@@ -61,6 +61,7 @@ public class AchievementItem : MonoBehaviour
             CollectButton.gameObject.SetActive(true);
             coinPrizeText.text = $"X {la.CoinPrize}";
             Collected.SetActive(false);
+            BadgeImage.color = CollectedColor;
             BgFill.fillAmount = 1;
             FillText.text = $"{la.CompletionValue}/{la.CompletionValue}";
         }
@@ -70,10 +71,8 @@ public class AchievementItem : MonoBehaviour
             Collected.SetActive(false);
             PrizeBox.SetActive(true);
             CollectButton.gameObject.SetActive(false);
-            // Integer division truncates if both values are int, so 3/5 gives 0 and the bar stays
-            // empty until the goal is reached. Values above the goal give an amount above 1, which
-            // Image.fillAmount clamps to full.
-            BgFill.fillAmount = la.Value/la.CompletionValue;
+            // Values above the goal give an amount above 1, which Image.fillAmount clamps to full.
+            BgFill.fillAmount = (float)la.Value/la.CompletionValue;
             // The shown count is capped at the goal, so 7 of 5 shows "5/5".
             FillText.text = $"{(la.Value > la.CompletionValue ? la.CompletionValue : la.Value)}/{la.CompletionValue}";
         }
@@ -128,6 +127,11 @@ public class AchievementUIManager : MonoBehaviour
     private void Start()
     {
         LanguageManager.Instance.OnChangeLanguage += OnLanguageChanged;
+    }
+
+    private void OnDestroy()
+    {
+        LanguageManager.Instance.OnChangeLanguage -= OnLanguageChanged;
     }
 
     private void OnLanguageChanged(LanguageManager languagemanager)

@@ -66,6 +66,7 @@ public class BonusController : MonoBehaviour
         {
             if (!Bonuses[i].showing)
             {
+                Bonuses[i].timer = 0;
                 continue;
             }
             Bonuses[i].timer = Bonuses[i].showTimer = 0;

@@ -415,7 +415,7 @@ public class BuildingRandomizer : MonoBehaviour {
 
 		var buildingSettings = _lastRandomizedBuiding.GetComponent<BuildingSettings>();
 
-		if (buildingSettings.BuildingRenderer != null)
+		if (buildingSettings.BuildingRenderer != null && buildingSettings.randomizeColor)
 		{
 			buildingSettings.BuildingRenderer.material.SetTextureOffset("_MainTex",
 				new Vector2((Random.Range(0, MaxMaterialOffsetCount + 1)) * .03f, 0));

@@ -70,9 +70,9 @@ public class CoinGrid : MonoBehaviour {
             randoms.Add(Random.Range(12, 18));
 
 
-            // Keeps adding until count is reached. The "i > 30" term never ends the loop; it keeps
-            // it running, so a count above 18 never finishes.
-            for (int i = 0; randoms.Count < count || i > 30; i++) {
+            // Keeps adding until count is reached; after 31 picks it stops, so a count above the 18
+            // coins ends with all of them out.
+            for (int i = 0; randoms.Count < count && i <= 30; i++) {
                 int r = Utils.GetRandomWithExclusion(0, _coins.Length - 1, randoms.ToArray());
                 if (!randoms.Contains(r)) {
                     randoms.Add(r);

@@ -57,16 +57,15 @@ public class Controls2 : MonoBehaviour
             PlayerRigid.GetComponent<Rigidbody>().freezeRotation = false;
         }
 
-        // Both rise per Update by fixedDeltaTime, so charge speed depends on frame rate. Drag runs
-        // 3 to about 10, boost up to about 50.
+        // Both rise with the frame time. Drag runs 3 to about 10, boost up to about 50.
         if (drag < 10)
         {
-			drag += Time.fixedDeltaTime * 2;
+			drag += Time.deltaTime * 2;
         }
 
         if (boostAmount < 50)
         {
-			boostAmount += Time.fixedDeltaTime * 40;
+			boostAmount += Time.deltaTime * 40;
         }
 
         PlayerRigid.drag = drag;

@@ -96,9 +96,8 @@ public class CopterChanger : MonoBehaviour
 
             if (i == current)
             {
-                // Scrolls so the current copter is in view; this offset adds 340, while OnEnable
-                // adds 40 for the same job.
-                tempPosition.x -= ObjWidth * (i - 2) + 340;
+                // Scrolls so the current copter is in view, with the same 40 that OnEnable adds.
+                tempPosition.x -= ObjWidth * (i - 2) + 40;
             }
         }
 

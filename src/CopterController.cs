@@ -505,7 +505,7 @@ public class CopterController : MonoBehaviour
         // When tilted more than 80 degrees, the hull cannot land, and any upcoming pad is switched
         // off.
         if (copterHull.transform.rotation.eulerAngles.z != 0)
-            if (Mathf.DeltaAngle(copterHull.transform.rotation.eulerAngles.z, 0) > 80)
+            if (Mathf.Abs(Mathf.DeltaAngle(copterHull.transform.rotation.eulerAngles.z, 0)) > 80)
             {
                 if (upcomingBuilding != null)
                     upcomingBuilding.SetHelipad(false);

@@ -35,7 +35,7 @@ public class CubeDispencer : MonoBehaviour
     {
         for (int i = 0; i < cubes.Count; i++)
         {
-            xPositions[i] -= Time.fixedDeltaTime * speed;
+            xPositions[i] -= Time.deltaTime * speed;
             // A cube that passes x = -50 wraps back to the dispenser's starting x.
             if (xPositions[i] < -50)
                 ResetPosRnd(i);
@@ -52,6 +52,8 @@ public class CubeDispencer : MonoBehaviour
     private void ResetPosRnd(int i)
     {
         xPositions[i] = OrgPositions;
+        cubes[i].tag = "Pillero";
+        cubes[i].GetComponent<MeshRenderer>().enabled = true;
 
         float scale = 1;
         // Random.Range on ints excludes the max, so it returns 4 or 5. With rndSize 5, about half

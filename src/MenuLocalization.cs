@@ -59,6 +59,11 @@ public class MenuLocalization : MonoBehaviour
         LanguageManager.Instance.OnChangeLanguage += OnLanguageChanged;
     }
 
+    private void OnDestroy()
+    {
+        LanguageManager.Instance.OnChangeLanguage -= OnLanguageChanged;
+    }
+
     private void OnLanguageChanged(LanguageManager languagemanager)
     {
         UpdateTexts();

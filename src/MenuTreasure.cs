@@ -119,6 +119,7 @@ public class MenuTreasure : MonoBehaviour
         _timer = 3600;
         SaveTime();
         GameDataController.Save(false, TreasureAvailable);
+        _boxReadyPlaying = false;
         BoxAnimator.Play(BoxStaticClip.name, -1, 0f);
         UIController.Instance.SetNotificationController(false, NotificationController.NotificationType.Treasure);
     }

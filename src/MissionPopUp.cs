@@ -42,6 +42,7 @@ public class MissionPopUp : MonoBehaviour
         Mission.CompleteAnimator.Play("CompleteOn", -1, 0f);
         AudioController.Instance.Play(AudioTag.AudioTagEffect.MissionBox);
         _shootCoinsCount = la.CoinPrize;
+        _closePopUpTimer = 0f;
         // The 2.5 s timer drives Update: coins fly once below 1 s, and the pop-up hides at 0.
         _newMissionsTimer = 2.5f;
     }

@@ -52,8 +52,14 @@ public class MissionTriesPopUpController : MonoBehaviour
 
     public void ButtonTryWithAd()
     {
+        if (_closing)
+        {
+            return;
+        }
+
         if (UnityAdsIntegration.Instance.IsInterstitialAvailableForced("MissionAttempts"))
         {
+            _closing = true;
             UnityAdsIntegration.Instance.ShowForMoreAttemtps();
             MissionGenerator.Instance.TriesPurchased(true);
             AudioController.Instance.Play(AudioTag.AudioTagEffect.BonusYeah);

@@ -37,7 +37,7 @@ public class MissionsButton : MonoBehaviour
         if (SaveGame.Instance.MissionTriesLeft > 0)
         {
             TimerBox.SetActive(false);
-            TriesLeftBox.SetActive(false);
+            TriesLeftBox.SetActive(true);
             TriesLeftText.text = string.Format("ATTEMPTS LEFT :  {0}", _tries);
         }
         else

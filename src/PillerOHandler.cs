@@ -36,9 +36,7 @@ public class PillerOHandler : MonoBehaviour
 
     void Update ()
     {
-        // The countdown uses the fixed step, not the frame time, so the firing interval does not
-        // follow the real frame rate.
-        timer -= Time.fixedDeltaTime;
+        timer -= Time.deltaTime;
 
         if (timer < 0 && !shooting)
         {

@@ -27,9 +27,9 @@ public class PingPongMove : MonoBehaviour
         timer += Time.deltaTime;
 
         // A zero length skips PingPong for that axis and holds it at zero.
-        move.x = moveLength.x == 0 ? 0 : Mathf.PingPong(timer * speed + randomStartPosition.x, moveLength.x);
-        move.y = moveLength.y == 0 ? 0 : Mathf.PingPong(timer * speed + randomStartPosition.y, moveLength.y);
-        move.z = moveLength.z == 0 ? 0 : Mathf.PingPong(timer * speed + randomStartPosition.z, moveLength.z);
+        move.x = moveLength.x == 0 ? 0 : Mathf.PingPong(timer * speed + randomStartPosition.x, Mathf.Abs(moveLength.x));
+        move.y = moveLength.y == 0 ? 0 : Mathf.PingPong(timer * speed + randomStartPosition.y, Mathf.Abs(moveLength.y));
+        move.z = moveLength.z == 0 ? 0 : Mathf.PingPong(timer * speed + randomStartPosition.z, Mathf.Abs(moveLength.z));
 
         // PingPong only gives values from 0 up to the absolute length, so a negative length flips
         // the sign here to move the other way.

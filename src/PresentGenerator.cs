@@ -30,6 +30,9 @@ public class PresentGenerator : MonoBehaviour
     private void Start()
     {
         _started = true;
+        // The stored start of the countdown is kept while a present waits, so saving before the
+        // next count does not overwrite it.
+        _storeTime = Convert.ToInt64(PlayerPrefs.GetString(PrefixTimer, DateTime.Now.ToBinary().ToString()));
         CalculateTime();
     }
 
@@ -72,6 +75,7 @@ public class PresentGenerator : MonoBehaviour
 
         GameDataController.Save(true, "LAvailable");
         _timer = GenerateTimeInMillis / 1000;
+        _storeTime = DateTime.Now.ToBinary();
         SaveTime();
     }
 

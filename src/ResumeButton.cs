@@ -13,8 +13,13 @@ public class ResumeButton : MonoBehaviour
 
     private void Start()
     {
-        // The handler is added on Start and never removed in this class.
+        // The handler is added on Start and removed when the button is destroyed.
         LanguageManager.Instance.OnChangeLanguage += OnLanguageChanged;
+    }
+
+    private void OnDestroy()
+    {
+        LanguageManager.Instance.OnChangeLanguage -= OnLanguageChanged;
     }
 
     private void OnLanguageChanged(LanguageManager languagemanager)

@@ -64,8 +64,8 @@ public class SaveGame : MonoBehaviour
     public int MissionTriesLeft { get; set; }
     public int MissionTriesNotification { get; set; }
     public int TutorialCompleted { get; set; }
-    public int TotalRank { get; set; }
-    public int MissionRank { get; set; }
+    public int TotalRank { get; set; } = -1;
+    public int MissionRank { get; set; } = -1;
     public bool TutorialStall { get; set; }
     public int TrajectoryCount { get; set; }
     public bool TutorialSideHopDirectionRight { get; set; }

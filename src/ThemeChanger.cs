@@ -55,6 +55,8 @@ public class ThemeChanger : MonoBehaviour
             Items[i] = group.GetComponent<ThemeItem>();
             var theme = ThemeController.Instance.GetTheme(i);
             Items[i].SetThemeDetails(theme, i);
+            if (theme.Equals(currentTheme))
+                selectedIndex = i;
             // Positions are offset from the template's own local position, so the template
             // placement sets where item 0 lands.
             group.transform.localPosition = new Vector3(group.transform.localPosition.x + offsetX + i * ObjWidth,
@@ -69,7 +71,7 @@ public class ThemeChanger : MonoBehaviour
 
         // The template object is hidden after cloning so it never shows as an extra item.
         ChopperObject.SetActive(false);
-        // selectedIndex is never changed, so the first item is always the one selected on open.
+        // The current level's item is the one selected on open.
         Items[selectedIndex].ChangeTheme();
         Items[selectedIndex].SetSelected(true);
     }

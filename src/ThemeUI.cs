@@ -114,12 +114,12 @@ public class ThemeUI : MonoBehaviour
             SaveGame.Instance.TotalScore < _currentTheme.LandingLevel)
         {
             MoreNeeded.Open(_currentTheme.LandingLevel - SaveGame.Instance.TotalScore,
-                _currentTheme.PlayerLevel - SaveGame.Instance.PlayerLevel);
+                _currentTheme.PlayerLevel - 1 - SaveGame.Instance.PlayerLevel);
             return;
         }
         if (SaveGame.Instance.PlayerLevel < _currentTheme.PlayerLevel - 1)
         {
-            MoreNeeded.Open(false, _currentTheme.PlayerLevel - SaveGame.Instance.PlayerLevel);
+            MoreNeeded.Open(false, _currentTheme.PlayerLevel - 1 - SaveGame.Instance.PlayerLevel);
             return;
         }
         if (SaveGame.Instance.TotalScore < _currentTheme.LandingLevel)

@@ -307,13 +307,14 @@ public class UIController : MonoBehaviour
         if (SaveGame.Instance != null)
         {
             // The 1-second fade to the normal snapshot runs when _fadeMusic is set and the game is
-            // not paused. The else branch sets the flag again whenever that condition is false.
+            // not paused. The flag is set again while paused, so the fade runs once each time play
+            // resumes.
             if (!Paused && _fadeMusic)
             {
                 NormalSnapShot.TransitionTo(1f);
                 _fadeMusic = false;
             }
-            else
+            else if (Paused)
             {
                 _fadeMusic = true;
             }

@@ -182,12 +182,32 @@ public class UnityAdsIntegration : MonoBehaviour
         IronSourceEvents.onInterstitialAdShowFailedEvent += InterstitialShowFailEvent;
     }
 
+    void OnDisable()
+    {
+        IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialReadyEvent;
+        IronSourceEvents.onInterstitialAdLoadFailedEvent -= InterstitialLoadFailedEvent;
+        IronSourceEvents.onInterstitialAdShowSucceededEvent -= InterstitialShowSuccessEvent;
+        IronSourceEvents.onInterstitialAdShowFailedEvent -= InterstitialShowFailEvent;
+    }
+
+    void OnDestroy()
+    {
+        IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= RewardedVideoAvailabilityChangedEvent;
+        IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
+        IronSourceEvents.onRewardedVideoAdStartedEvent -= RewardedVideoAdStartedEvent;
+        IronSourceEvents.onRewardedVideoAdEndedEvent -= RewardedVideoAdEndedEvent;
+        IronSourceEvents.onRewardedVideoAdShowFailedEvent -= RewardedVideoAdShowFailedEvent;
+        IronSourceEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent;
+        IronSourceEvents.onInterstitialAdClosedEvent -= IronSourceEventsOnOnInterstitialAdClosedEvent;
+    }
+
     void RewardedVideoAvailabilityChangedEvent(bool available)
     {
     }
 
     void RewardedVideoAdClosedEvent()
     {
+        UIController.Instance.FadeToIngameMusic();
     }
 
     void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)

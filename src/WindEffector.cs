@@ -30,9 +30,8 @@ public class WindEffector : MonoBehaviour {
 	}
 
 	void Update () {
-		// With no wind the object gets no force, no rotation and no wrapping at all, because the
-		// wrapping check below is skipped too.
-		if (CopterController.WindX == 0f) {
+		// With no wind the object gets no force and no rotation; one that wraps still does so below.
+		if (CopterController.WindX == 0f && !teleport) {
 			return;
 		}
 
@@ -87,7 +86,11 @@ public class WindEffector : MonoBehaviour {
 
 	// Teleport
 	void Teleport (float posX) {
-		addForceToThis.MovePosition (new Vector3 (posX, this.transform.position.y, this.transform.position.z));
+		if (addForceToThis != null) {
+			addForceToThis.MovePosition (new Vector3 (posX, this.transform.position.y, this.transform.position.z));
+		} else {
+			this.transform.position = new Vector3 (posX, this.transform.position.y, this.transform.position.z);
+		}
 	}
 
 }

@@ -16,8 +16,8 @@ public class pointerDirection : MonoBehaviour
 
 	void Start ()
     {
-        // The pointer is turned about z in Update, but this reads its x angle.
-        oldAngle = pointer.transform.localEulerAngles.x;
+        // The pointer is turned about z in Update.
+        oldAngle = pointer.transform.localEulerAngles.z;
 	}
 
     void Update ()
@@ -50,10 +50,9 @@ public class pointerDirection : MonoBehaviour
             if (mousePosNow < mousePos)
             {
                 angleDegrees =  angleDegreesCurrent + (0.5f * (Mathf.Abs(mousePos - mousePosNow)));
-                // Passing 45 is set to 45.1, which stays beyond the limit, while the negative side
-                // is held just inside it at -44.9.
+                // Passing 45 is held just inside the limit at 44.9, as the negative side is at -44.9.
                 if (angleDegrees > 45)
-                    angleDegrees = 45.1f;
+                    angleDegrees = 44.9f;
             }
 
 

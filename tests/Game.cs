@@ -73,9 +73,9 @@ public static class Game
     }
 
     /// <summary>
-    /// The ads and cloud services live as long as the process, as on a device, and the game never
-    /// unsubscribes from them (its scene is loaded once per run). Each test is a new run: the
-    /// listeners of the runs before are dropped.
+    /// The ads and cloud services live as long as the process, as on a device, and the game lets go
+    /// of them only when its objects are disabled or destroyed, which a new run's reset does not
+    /// do. Each test is a new run: the listeners of the runs before are dropped.
     /// </summary>
     static void ClearServices()
     {

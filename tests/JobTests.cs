@@ -22,12 +22,14 @@ public class JobTests
         Assert.Equal(1, SaveGame.Instance.TotalScore);
         Assert.True(SaveGame.Instance.CoinCount > 0);
         Assert.Contains("ScoreBox/CurrentScore: 1", Game.Show());
+        Assert.Equal("x 01 = 010", UIController.Instance.IngameLayoutController.NormalModeObject.GetComponent<ScoreUI>().Landed.text);
     }
 
     [Fact]
     public void J02_FirstMissionIsCompletedAndSaved()
     {
         Game.Start();
+        Assert.Contains("MissionTriesLeft: ATTEMPTS LEFT :  10", Game.Show());
         Game.Run(FirstMission[0], FirstMission[1], "wait 1");
         Assert.True(UIController.Instance.Paused);
         Assert.Contains("panel: LevelDescriptionUI", Game.Show());
@@ -49,7 +51,8 @@ public class JobTests
         Game.Start();
         var mission = MissionController.Instance.Missions[0];
         mission.Type = MissionController.MissionType.Collect;
-        mission.CompletionValue = 18;
+        // More than the grid's 18 coins: all of them are put out.
+        mission.CompletionValue = 20;
         Game.Run(FirstMission);
         // The copter's drop onto the first pad and the low guided hop take no coin; a high hop back
         // over the gap does.
@@ -58,7 +61,7 @@ public class JobTests
         Game.Run("drag 540 960 620 570", "wait 4");
         Assert.True(SaveGame.Instance.MissionCollectables > 0);
         Assert.True(SaveGame.Instance.CoinCount > 3);
-        Assert.Contains("MissionBox/MissionProgress: " + SaveGame.Instance.MissionCollectables + "/18", Game.Show());
+        Assert.Contains("MissionBox/MissionProgress: " + SaveGame.Instance.MissionCollectables + "/20", Game.Show());
 
         // A roof does not collect a pickup: a coin that falls onto the next roof lies there unpaid,
         // then is lost.
@@ -162,6 +165,9 @@ public class JobTests
         Game.Run("press ThemeUI.ButtonPlay", "wait 3");
         Assert.Same(desert, ThemeController.Instance.GetCurrent());
         Assert.Equal(GameModeController.GameMode.Battle, GameModeController.Instance.CurrentMode);
+        // The level menu opened again shows the level being played.
+        Game.Run("key Escape", "press MenuTabs.Home", "press MainMenu.ButtonArcade", "press ThemeUI.ButtonPlay", "wait 3");
+        Assert.Same(desert, ThemeController.Instance.GetCurrent());
 
         Game.Restart();
         Assert.False(ThemeController.Instance.Themes[1].IsLocked);
@@ -210,12 +216,26 @@ public class JobTests
     {
         Game.Start();
         Game.Run(Endless);
+        DateTime beforeGrant = DateTime.Now;
         Game.Run("wait 60");
         Assert.True(PresentGenerator.Instance.IsPresentAvailable());
+        // The next minute is counted from the grant.
+        Assert.True(DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("ConTimer"))) >= beforeGrant);
         Game.Run(Game.HopRight, "wait 4");
         Assert.True(UnityEngine.Object.FindObjectOfType<PresentBox>() != null);
         Game.Run(Game.HopRight, "wait 4");
         Assert.False(GameDataController.Exists("LAvailable"));
+
+        // A present that waits at the start keeps its countdown through a pause: once it is
+        // collected, the next one is still a minute away.
+        GameDataController.Save(true, "LAvailable");
+        Game.Restart();
+        Game.Run("pause", "resume");
+        Game.Run(Endless);
+        Game.Run(Game.HopRight, "wait 4", Game.HopRight, "wait 4");
+        Assert.False(GameDataController.Exists("LAvailable"));
+        Game.Run("pause", "resume");
+        Assert.False(PresentGenerator.Instance.IsPresentAvailable());
     }
 
     [Fact]

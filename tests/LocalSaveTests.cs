@@ -23,6 +23,7 @@ public class LocalSaveTests
         Assert.Equal(1, SaveGame.Instance.TotalScore);
         Assert.Equal(1, SaveGame.Instance.BestScore);
         Assert.Equal(coins, SaveGame.Instance.CoinCount);
+        Assert.Equal(-1, SaveGame.Instance.TotalRank);
         Assert.Contains("Scores/TotalLandings: 001", Game.Show());
     }
 
