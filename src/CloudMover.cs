@@ -48,11 +48,11 @@ public class CloudMover : MonoBehaviour
 
             float diff = SideScroller.Instance.transform.position.x - _clouds[i].transform.position.x;
             if (Mathf.Abs(diff) > XOffset) {
-                Vector3 t = _clouds[i].position;
+                Vector3 position = _clouds[i].position;
                 // Wraps to the opposite edge, 0.1 inside, so the same cloud is not wrapped again
                 // on the next frame.
-                t.x = SideScroller.Instance.transform.position.x + (diff < 0 ? XOffset*-1 + 0.1f : XOffset - 0.1f);
-                _clouds[i].position = t;
+                position.x = SideScroller.Instance.transform.position.x + (diff < 0 ? XOffset*-1 + 0.1f : XOffset - 0.1f);
+                _clouds[i].position = position;
             }
         }
     }

@@ -73,9 +73,9 @@ public class CoinGrid : MonoBehaviour {
             // Keeps adding until count is reached; after 31 picks it stops, so a count above the 18
             // coins ends with all of them out.
             for (int i = 0; randoms.Count < count && i <= 30; i++) {
-                int r = Utils.GetRandomWithExclusion(0, _coins.Length - 1, randoms.ToArray());
-                if (!randoms.Contains(r)) {
-                    randoms.Add(r);
+                int pick = Utils.GetRandomWithExclusion(0, _coins.Length - 1, randoms.ToArray());
+                if (!randoms.Contains(pick)) {
+                    randoms.Add(pick);
                 }
             }
 

@@ -66,13 +66,13 @@ public class Controls3 : MonoBehaviour
 
         // The drag angle in degrees turns the player about Z. A straight-up drag gives 90,
         // pointing local X up.
-        float fakeZ = Mathf.Atan2(aimDirection.y, aimDirection.x) * Mathf.Rad2Deg;
+        float aimAngle = Mathf.Atan2(aimDirection.y, aimDirection.x) * Mathf.Rad2Deg;
 
         mousePointeriDebug.transform.position = mousePosEnd;
 
-        var tempY = Quaternion.Euler(0, 0, fakeZ);
-        Player.transform.rotation = tempY;
-        touchStartPointer.transform.rotation = tempY;
+        var aimRotation = Quaternion.Euler(0, 0, aimAngle);
+        Player.transform.rotation = aimRotation;
+        touchStartPointer.transform.rotation = aimRotation;
 
 
         Debug.DrawRay(touchStartPointer.transform.position, aimDirection * 100, Color.red);

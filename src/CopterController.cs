@@ -158,8 +158,8 @@ public class CopterController : MonoBehaviour
         bool noAdaptation = false;
         if (GameModeController.Instance.CurrentMode == GameModeController.GameMode.Missions)
         {
-            var mision = MissionController.Instance.GetCurrent();
-            noAdaptation = mision.Type == MissionController.MissionType.NoAdjustment && mision.InARow;
+            var mission = MissionController.Instance.GetCurrent();
+            noAdaptation = mission.Type == MissionController.MissionType.NoAdjustment && mission.InARow;
         }
         else if (GameModeController.Instance.CurrentMode == GameModeController.GameMode.Battle && !ThemeController.Instance.HasSwipes())
         {

@@ -32,26 +32,26 @@ public static class GameDataController
         PlayerPrefs.DeleteKey(identifier);
     }
 
-    public static Texture2D LoadImage(string s)
+    public static Texture2D LoadImage(string path)
     {
-        if (!File.Exists(s))
+        if (!File.Exists(path))
             return null;
-        byte[] b = File.ReadAllBytes(s);
+        byte[] bytes = File.ReadAllBytes(path);
         // LoadImage resizes this 2x2 texture to the image's size.
-        Texture2D t = new Texture2D(2, 2);
-        t.LoadImage(b);
-        return t;
+        Texture2D texture = new Texture2D(2, 2);
+        texture.LoadImage(bytes);
+        return texture;
     }
 
-    public static void SaveImage(Texture2D wwwTexture, string s)
+    public static void SaveImage(Texture2D wwwTexture, string path)
     {
         // EncodeToPNG needs a readable texture.
-        File.WriteAllBytes(s, wwwTexture.EncodeToPNG());
+        File.WriteAllBytes(path, wwwTexture.EncodeToPNG());
     }
 
-    public static bool FileExists(string s)
+    public static bool FileExists(string path)
     {
-        return File.Exists(s);
+        return File.Exists(path);
     }
 
     private static class PlayerPrefsSerializer

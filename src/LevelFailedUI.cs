@@ -91,10 +91,10 @@ public class LevelFailedUI : MonoBehaviour
             {
                 SideScroller.Instance.Reset();
                 var current = ThemeController.Instance.GetCurrent().ThemeRoot;
-                var rande = current.GetComponentsInChildren<BuildingRandomizer>();
-                for (int i = 0; i < rande.Length; i++)
+                var randomizers = current.GetComponentsInChildren<BuildingRandomizer>();
+                for (int i = 0; i < randomizers.Length; i++)
                 {
-                    rande[i].ResetPosition(true);
+                    randomizers[i].ResetPosition(true);
                 }
                 copter.ChangeTheme(current);
             }

@@ -363,10 +363,10 @@ public class UIController : MonoBehaviour
 
             if (GameModeController.Instance.CurrentMode == GameModeController.GameMode.Battle)
             {
-                int r = ThemeController.Instance.GetCurrentHighScore();
-                if (_bestCombo != r)
+                int highScore = ThemeController.Instance.GetCurrentHighScore();
+                if (_bestCombo != highScore)
                 {
-                    _bestCombo = r;
+                    _bestCombo = highScore;
                     if (_bestCombo > 0)
                     {
                         LocalizationLoader.Instance.SetText(BestCombo, "Locale.Best");
@@ -748,11 +748,11 @@ public class UIController : MonoBehaviour
                 return;
             }
 
-            var m = MissionController.Instance.GetNumber(MissionController.Instance.GetCurrent());
+            var missionNumber = MissionController.Instance.GetNumber(MissionController.Instance.GetCurrent());
             CustomAnalytics.Instance.CustomEvent(CustomAnalytics.MissioModeStart,
                 new Dictionary<string, object>()
                 {
-                    { "mission", m }
+                    { "mission", missionNumber }
                 });                
         }
     }
@@ -849,14 +849,14 @@ public class UIController : MonoBehaviour
         DiamondCounter.transform.parent.gameObject.SetActive(show);
         PlayerLevelText.transform.parent.gameObject.SetActive(show);
 
-        bool a = !show;
+        bool showLives = !show;
 
         if (GameModeController.Instance.CurrentMode == GameModeController.GameMode.Tutorial)
         {
-            a = false;
+            showLives = false;
         }
 
-        LifeCounter.transform.parent.gameObject.SetActive(a);
+        LifeCounter.transform.parent.gameObject.SetActive(showLives);
     }
 
     public void ShowTreasurePopUp(MenuTreasurePopUpController.TreasureState state)
